@@ -2368,7 +2368,7 @@ public class mainScript : MonoBehaviour
         // The first match shows Help, and leaving it schedules the toss. Later matches toss after
         // 2 s.
         if (playingFirstMatch)
-        { switchScreen("Help"); }
+        { switchScreen(userSelControlDone ? "Help" : "SelectControl"); }
         else
         {
             switchScreen("InGame");

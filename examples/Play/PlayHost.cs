@@ -1,0 +1,375 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+// Does the engine's part for the game: loads the scene the scripts expect, runs its frames, turns
+// typed commands into what a player does and prints what the game shows.
+public class PlayHost
+{
+    readonly TextWriter output;
+    string shownScreen;
+    string shownNotification = string.Empty;
+    int shownUrls;
+
+    public PlayHost(TextWriter output)
+    {
+        this.output = output;
+        Game = LoadScene();
+        RunFrames(1);
+    }
+
+    public mainScript Game { get; }
+    public bool Closed { get; private set; }
+
+    // Stands in for loading the scene, which is not written: the striker with its components, blank
+    // placeholders for the missing art, and the scripts that mainScript does not look up itself.
+    // PlayerPrefs are those saved in the working folder.
+    public static mainScript LoadScene()
+    {
+        Engine.Reset();
+        GameObject canvas = new GameObject("Canvas", typeof(RectTransform));
+        ((RectTransform)canvas.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+        GameObject.Find("camera").AddComponent<Camera>();
+        GameObject.Find("camera").AddComponent<BlurOptimized>();
+
+        GameObject striker = new GameObject("striker", typeof(Rigidbody), typeof(Collider), typeof(AudioSource));
+        mainScript game = striker.AddComponent<mainScript>();
+        game.controlsTexArray = Placeholders<Sprite>("controls", 3);
+        game.guideSelectionTex = Placeholders<Sprite>("guides", 4);
+        game.buttonClickSound = new AudioClip { name = "buttonClick" };
+        game.gameWinSound = new AudioClip { name = "gameWin" };
+        game.cueballHitSounds = Placeholders<AudioClip>("cueballHit", 1);
+        game.ballPocketSounds = Placeholders<AudioClip>("ballPocket", 1);
+
+        GameObject.Find("Canvas/MessageBox").AddComponent<messageBoxScript>();
+        GameObject.Find("Canvas/InGame/PowerMeters").AddComponent<uiAnimatorPowerMeter>();
+        GameObject.Find("Canvas/Pause").AddComponent<pauseStatsScript>();
+        GameObject.Find("Canvas/Stats").AddComponent<statsScreenScript>();
+        GameObject moreGames = GameObject.Find("Canvas/MoreGames");
+        moreGames.AddComponent<newGamePromo>();
+        moreGames.SetActive(false);
+        return game;
+    }
+
+    static T[] Placeholders<T>(string name, int count) where T : UnityEngine.Object, new()
+    {
+        return Enumerable.Range(0, count).Select(i => new T { name = name + "/" + i }).ToArray();
+    }
+
+    public void Execute(string line)
+    {
+        string[] words = line.Trim().Split(' ', 2);
+        string command = words[0];
+        string argument = words.Length > 1 ? words[1].Trim() : string.Empty;
+        if (command.Length == 0 || Closed)
+        {
+            return;
+        }
+        bool understood = command switch
+        {
+            "wait" => TryFloat(argument, out float seconds) && Wait(seconds),
+            "key" => Enum.TryParse(argument, out KeyCode key) && Key(key),
+            "tap" => Tap(),
+            "swipe" => TryFloats(argument, 2, out float[] swipe) && Swipe(swipe[0], swipe[1]),
+            "pinch" => TryFloat(argument, out float spread) && Pinch(spread),
+            "type" => Type(argument),
+            "level" => int.TryParse(argument, out int level) && Level(level),
+            "click" => argument.Length > 0 && Press(argument),
+            "pot" => int.TryParse(argument, out int coin) && Pot(coin),
+            "foul" => Touch("OnTriggerEnter", Pocket()),
+            "overlap" => Touch("OnTriggerEnter", CoinOnBoard()),
+            "clear" => Touch("OnTriggerExit", CoinOnBoard()),
+            "show" => argument.Length > 0 && Show(argument),
+            _ => CallGame(command, argument)
+        };
+        if (!understood)
+        {
+            output.WriteLine("can't read: " + line.Trim());
+        }
+        Report();
+    }
+
+    public void RunFrames(int count)
+    {
+        for (int i = 0; i < count && !Closed; i++)
+        {
+            Engine.RunFrames(1);
+            Report();
+        }
+    }
+
+    bool Wait(float seconds)
+    {
+        RunFrames((int)Math.Round(seconds / Engine.FrameTime));
+        return true;
+    }
+
+    bool Key(KeyCode key)
+    {
+        Input.SetKeyUp(key);
+        RunFrames(1);
+        return true;
+    }
+
+    bool Tap()
+    {
+        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Input.SetMouseButton(true, false);
+        RunFrames(1);
+        Input.SetMouseButton(false, true);
+        RunFrames(1);
+        return true;
+    }
+
+    // One finger: down, eight moves of an eighth of the drag each, up.
+    bool Swipe(float dx, float dy)
+    {
+        Vector2 position = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Vector2 step = new Vector2(dx / 8f, dy / 8f);
+        for (int frame = 0; frame < 10 && !Closed; frame++)
+        {
+            bool moving = frame > 0 && frame < 9;
+            if (moving)
+            {
+                position = position + step;
+            }
+            TouchPhase phase = frame == 0 ? TouchPhase.Began : moving ? TouchPhase.Moved : TouchPhase.Ended;
+            Input.SetTouches(new Touch { position = position, deltaPosition = moving ? step : Vector2.zero, deltaTime = Engine.FrameTime, phase = phase });
+            RunFrames(1);
+        }
+        return true;
+    }
+
+    // Two fingers on a horizontal line, moving apart by spread pixels (together when negative).
+    bool Pinch(float spread)
+    {
+        float before = 300f + Math.Abs(spread);
+        float after = before + spread;
+        Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Vector2 move = new Vector2(spread / 2f, 0f);
+        Input.SetTouches(
+            new Touch { fingerId = 0, position = centre - new Vector2(after / 2f, 0f), deltaPosition = Vector2.zero - move, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved },
+            new Touch { fingerId = 1, position = centre + new Vector2(after / 2f, 0f), deltaPosition = move, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved });
+        RunFrames(1);
+        return true;
+    }
+
+    bool Type(string argument)
+    {
+        string[] words = argument.Split(' ', 2);
+        GameObject field = GameObject.Find(words[0]);
+        if (!field.TryGetComponent(out InputField input))
+        {
+            return false;
+        }
+        if (Shown(field, words[0]))
+        {
+            input.text = words.Length > 1 ? words[1] : string.Empty;
+        }
+        return true;
+    }
+
+    // The level buttons, numbered on screen from 1, in the order the game lays them out.
+    bool Level(int number)
+    {
+        Transform content = GameObject.Find("Canvas/SelectChallenge/BG/Group/Content").transform;
+        if (number < 1 || number > content.childCount)
+        {
+            return false;
+        }
+        GameObject button = content.GetChild(number - 1).gameObject;
+        if (Shown(button, "level " + number))
+        {
+            button.GetComponent<Button>().onClick.Invoke();
+        }
+        return true;
+    }
+
+    bool Press(string path)
+    {
+        GameObject target = GameObject.Find(path);
+        if (!target.TryGetComponent(out Button button))
+        {
+            return false;
+        }
+        if (Shown(target, path))
+        {
+            button.onClick.Invoke();
+        }
+        return true;
+    }
+
+    bool Shown(GameObject target, string description)
+    {
+        if (!target.activeInHierarchy)
+        {
+            output.WriteLine("not shown: " + description);
+        }
+        return target.activeInHierarchy;
+    }
+
+    // What the pocket's trigger reports when a coin drops in.
+    bool Pot(int coin)
+    {
+        if (coin < 1 || coin > 19)
+        {
+            return false;
+        }
+        if (!GameObject.Find("ballsParent/" + coin).activeSelf)
+        {
+            output.WriteLine("not on the board: coin " + coin);
+            return true;
+        }
+        Game.holesTriggerOnEnter(coin);
+        return true;
+    }
+
+    static Collider Pocket()
+    {
+        Collider pocket = GameObject.Find("holesTrigger").GetComponent<Collider>();
+        pocket.isTrigger = true;
+        return pocket;
+    }
+
+    static Collider CoinOnBoard()
+    {
+        Transform coins = GameObject.Find("ballsParent").transform;
+        for (int i = 0; i < coins.childCount; i++)
+        {
+            if (coins.GetChild(i).gameObject.activeSelf)
+            {
+                coins.GetChild(i).gameObject.tag = "ballTag";
+                return coins.GetChild(i).GetComponent<Collider>();
+            }
+        }
+        return null;
+    }
+
+    bool Touch(string message, Collider other)
+    {
+        if (other != null)
+        {
+            Game.SendMessage(message, other);
+        }
+        return other != null;
+    }
+
+    bool Show(string path)
+    {
+        GameObject target = GameObject.Find(path);
+        string line = path + ": " + (target.activeInHierarchy ? "shown" : "hidden");
+        if (target.TryGetComponent(out Text text))
+        {
+            line += " text \"" + Escape(text.text) + "\"";
+        }
+        if (target.TryGetComponent(out InputField input))
+        {
+            line += " text \"" + Escape(input.text) + "\"";
+        }
+        line += " position " + target.transform.position;
+        if (target.TryGetComponent(out Rigidbody body))
+        {
+            line += " velocity " + body.velocity;
+        }
+        output.WriteLine(line);
+        return true;
+    }
+
+    // A public method of mainScript, as the scene's buttons, sliders and toggles call them.
+    bool CallGame(string name, string argument)
+    {
+        MethodInfo method = typeof(mainScript).GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
+            .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (argument.Length > 0 ? 1 : 0));
+        if (method == null)
+        {
+            return false;
+        }
+        object[] arguments = null;
+        if (argument.Length > 0)
+        {
+            Type type = method.GetParameters()[0].ParameterType;
+            try
+            {
+                arguments = new[] { type == typeof(string) ? argument : Convert.ChangeType(argument, type, CultureInfo.InvariantCulture) };
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+        }
+        method.Invoke(Game, arguments);
+        return true;
+    }
+
+    void Report()
+    {
+        if (mainScript.curScreen != shownScreen)
+        {
+            shownScreen = mainScript.curScreen;
+            output.WriteLine("screen: " + shownScreen);
+            PrintTexts(GameObject.Find("Canvas/" + shownScreen).transform, "Canvas/" + shownScreen);
+        }
+        if (notificationScript.notifText != shownNotification)
+        {
+            shownNotification = notificationScript.notifText;
+            if (shownNotification.Length > 0)
+            {
+                output.WriteLine("notification: " + Escape(shownNotification));
+            }
+        }
+        while (shownUrls < Application.openedURLs.Count)
+        {
+            output.WriteLine("url: " + Application.openedURLs[shownUrls++]);
+        }
+        if (Application.quitRequested && !Closed)
+        {
+            Closed = true;
+            output.WriteLine("quit");
+        }
+    }
+
+    void PrintTexts(Transform shown, string path)
+    {
+        if (!shown.gameObject.activeInHierarchy)
+        {
+            return;
+        }
+        if (shown.TryGetComponent(out Text text) && text.enabled && text.text.Length > 0)
+        {
+            output.WriteLine(path + ": " + Escape(text.text));
+        }
+        if (shown.TryGetComponent(out InputField input) && input.text.Length > 0)
+        {
+            output.WriteLine(path + ": " + Escape(input.text));
+        }
+        for (int i = 0; i < shown.childCount; i++)
+        {
+            PrintTexts(shown.GetChild(i), path + "/" + shown.GetChild(i).name);
+        }
+    }
+
+    static string Escape(string text) => text.Replace("\n", "\\n");
+
+    static bool TryFloat(string text, out float value)
+    {
+        return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+    }
+
+    static bool TryFloats(string text, int count, out float[] values)
+    {
+        string[] parts = text.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        values = new float[count];
+        for (int i = 0; i < count; i++)
+        {
+            if (parts.Length != count || !TryFloat(parts[i], out values[i]))
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+}
