@@ -301,7 +301,14 @@ public class PlayHost
                 return false;
             }
         }
-        method.Invoke(Game, arguments);
+        try
+        {
+            method.Invoke(Game, arguments);
+        }
+        catch (TargetInvocationException e)
+        {
+            output.WriteLine("failed: " + name + " " + argument + ": " + e.InnerException.Message);
+        }
         return true;
     }
 
