@@ -207,21 +207,14 @@ public class SetUpRuleTests : GameTest
     }
 
     [Theory]
-    [InlineData("1.08")]
-    [InlineData("0.92")]
-    public void SensitivityAtItsEdgesDoesNotSnap(string slider)
+    [InlineData("onSensitivitySliderValueChange 1.08", "sensitivityValue")]
+    [InlineData("onSensitivitySliderValueChange 0.92", "sensitivityValue")]
+    [InlineData("onPowderAmountSliderValueChange 0.0016", "powderAmountVal")]
+    [InlineData("onPowderAmountSliderValueChange -0.0016", "powderAmountVal")]
+    public void SliderAtTheEdgeOfItsSnapKeepsItsValue(string slider, string savedKey)
     {
-        Start("goToSettings", "wait 1", "onSensitivitySliderValueChange " + slider, "key Escape");
-        Assert.Equal(float.Parse(slider, System.Globalization.CultureInfo.InvariantCulture), PlayerPrefs.GetFloat("sensitivityValue", 0f));
-    }
-
-    [Theory]
-    [InlineData("0.0016")]
-    [InlineData("-0.0016")]
-    public void PowderAtItsEdgesDoesNotSnap(string slider)
-    {
-        Start("goToSettings", "wait 1", "onPowderAmountSliderValueChange " + slider, "key Escape");
-        Assert.Equal(float.Parse(slider, System.Globalization.CultureInfo.InvariantCulture), PlayerPrefs.GetFloat("powderAmountVal", 0f));
+        Start("goToSettings", "wait 1", slider, "key Escape");
+        Assert.Equal(float.Parse(slider.Split(' ')[1], System.Globalization.CultureInfo.InvariantCulture), PlayerPrefs.GetFloat(savedKey, 0f));
     }
 
     [Fact]
