@@ -80,9 +80,9 @@ public class PlayHost
             "level" => int.TryParse(argument, out int level) && Level(level),
             "click" => argument.Length > 0 && Press(argument),
             "pot" => int.TryParse(argument, out int coin) && Pot(coin),
-            "foul" => Touch("OnTriggerEnter", Pocket()),
-            "overlap" => Touch("OnTriggerEnter", CoinOnBoard()),
-            "clear" => Touch("OnTriggerExit", CoinOnBoard()),
+            "foul" => TouchStriker("OnTriggerEnter", Pocket()),
+            "overlap" => TouchStriker("OnTriggerEnter", CoinOnBoard()),
+            "clear" => TouchStriker("OnTriggerExit", CoinOnBoard()),
             "show" => argument.Length > 0 && Show(argument),
             _ => CallGame(command, argument)
         };
@@ -249,7 +249,7 @@ public class PlayHost
         return null;
     }
 
-    bool Touch(string message, Collider other)
+    bool TouchStriker(string message, Collider other)
     {
         if (other != null)
         {
