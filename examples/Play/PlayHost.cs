@@ -181,22 +181,18 @@ public class PlayHost
         {
             return false;
         }
-        GameObject button = content.GetChild(number - 1).gameObject;
-        if (Shown(button, "level " + number))
-        {
-            button.GetComponent<Button>().onClick.Invoke();
-        }
-        return true;
+        return Press(content.GetChild(number - 1).gameObject, "level " + number);
     }
 
-    bool Press(string path)
+    bool Press(string path) => Press(GameObject.Find(path), path);
+
+    bool Press(GameObject target, string description)
     {
-        GameObject target = GameObject.Find(path);
         if (!target.TryGetComponent(out Button button))
         {
             return false;
         }
-        if (Shown(target, path))
+        if (Shown(target, description))
         {
             button.onClick.Invoke();
         }
