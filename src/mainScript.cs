@@ -886,6 +886,7 @@ public class mainScript : MonoBehaviour
         soundEnabled = PlayerPrefs.GetInt("soundEnabled", 1) == 1 ? true : false;
         musicVol = PlayerPrefs.GetFloat("musicVol", 0.7f);
         sensitivityValue = PlayerPrefs.GetFloat("sensitivityValue", 1f);
+        powderAmountVal = PlayerPrefs.GetFloat("powderAmountVal", 0f);
         guideType = (GUIDE_TYPE)PlayerPrefs.GetInt("guideType", 1);
         selectedTable = PlayerPrefs.GetInt("selectedTable", 0);
         selectedPattern = PlayerPrefs.GetInt("selectedPattern", 0);

@@ -6,6 +6,7 @@ public class rateGameMsgScript : MonoBehaviour
     void Awake()
     {
         transform.Find("RateBtn").GetComponent<Button>().onClick.AddListener(onClickRate);
+        transform.Find("CloseBtn").GetComponent<Button>().onClick.AddListener(disableMessage);
     }
 
     public void disableMessage()

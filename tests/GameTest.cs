@@ -24,7 +24,6 @@ public abstract class GameTest
     // Starts the game again with what the last run saved.
     protected void Restart(params string[] commands)
     {
-        mainScript.powderAmountVal = 0f;
         host = new PlayHost(output);
         Do(commands);
     }

@@ -107,9 +107,10 @@ public class JobTests : GameTest
         Do("onClickGuideSelection");
         Assert.Equal("NO GUIDE", TextOf(guide));
         Assert.Equal("guides/0", Find("Canvas/Settings/BG/Group0/GuideBtn/Image").GetComponent<Image>().sprite.name);
-        Do("onSensitivitySliderValueChange 1.3", "onSensitivitySliderValueChange 1.05", "onPowderAmountSliderValueChange 0.01", "onPowderAmountSliderValueChange 0.001");
+        Do("onSensitivitySliderValueChange 1.3", "onSensitivitySliderValueChange 1.05", "onPowderAmountSliderValueChange 0.001");
         Assert.Equal(1f, Find("Canvas/Settings/BG/Group0/SensitivitySlider").GetComponent<Slider>().value);
         Assert.Equal(0f, mainScript.powderAmountVal);
+        Do("onPowderAmountSliderValueChange 0.01");
         Do("switchSettingsGroup 1");
         Assert.False(Find("Canvas/Settings/BG/Group0").activeSelf);
         Assert.True(Find("Canvas/Settings/BG/Group1").activeSelf);
@@ -124,11 +125,13 @@ public class JobTests : GameTest
         Assert.Equal("HIT WITH CUE", TextOf(control));
         Assert.Equal("Left Handed", TextOf("Canvas/Settings/BG/Group1/HandModeBtn1/Text"));
         Assert.Equal("NO GUIDE", TextOf(guide));
+        Assert.Equal(0.01f, Find("Canvas/Settings/BG/Group0/PowderAmountSlider").GetComponent<Slider>().value);
 
         // A player who has never chosen a control is asked before the first match.
         PlayerPrefs.DeleteAll();
         Restart("setGameMode 0", "setModeType 1", "switchScreen EnterName", "wait 1", "startNewGame", "wait 1");
         Assert.Equal("SelectControl", Screen);
+        Assert.Equal(0f, mainScript.powderAmountVal);
         Do("onClickSelControlBtns 1", "onClickSelControlContinue", "wait 1");
         Assert.Equal("Help", Screen);
         Assert.Equal("POWER FLICK", TextOf(control));
@@ -336,8 +339,18 @@ public class JobTests : GameTest
     public void StrikerPlacement()
     {
         StartClassic();
-        Do("swipe 300 40");
-        Assert.Equal(-9.5f, Find("striker").transform.position.z);
+        Transform striker = Find("striker").transform;
+        float startX = striker.position.x;
+        Do("press golaTouchTrigger", "move 20 40");
+        Assert.NotEqual(startX, striker.position.x);
+        Assert.InRange(striker.position.x, -8.4f, 8.4f);
+        Assert.Equal(-9.5f, striker.position.z);
+        Do("move -3000 0", "release");
+        Assert.Equal(new Vector2(-8.4f, -9.5f), Flat(striker.position));
+        Transform rack = Find("ballsParent").transform;
+        Do("press rackRotateTouchTrigger", "move 150 0", "release");
+        float turned = rack.eulerAngles.y;
+        Assert.NotEqual(0f, turned);
         Do("overlap");
         Assert.Equal("Don't Touch The Coins", TextOf("Canvas/InGame/BottomBlinkingText"));
         Assert.True(Find("gola/golaErrorObj").activeSelf);
@@ -347,7 +360,9 @@ public class JobTests : GameTest
         Assert.False(Find("gola/golaErrorObj").activeSelf);
         Assert.Equal(0f, uiAnimatorPowerMeter.animTarget);
         Shoot();
-        Assert.Equal(new Vector2(0f, 9.5f), Flat(Find("striker").transform.position));
+        Assert.Equal(new Vector2(0f, 9.5f), Flat(striker.position));
+        Do("press rackRotateTouchTrigger", "move 150 0", "release");
+        Assert.Equal(turned, rack.eulerAngles.y);
     }
 
     [Fact]
@@ -423,13 +438,19 @@ public class JobTests : GameTest
         Assert.Contains("url: http://www.studio.example/\nurl: fb://page/100000000000\nurl: http://twitter.com/examplestudio\nurl: http://www.youtube.com/examplestudio\nurl: market://details?id=com.example.Carrom3D\n", Output.Replace("\r", ""));
         Assert.False(Find("Canvas/RateGameMsg").activeSelf);
         StartClassic();
+        Do("askQuitGame", "wait 1", "messageBoxOnYes", "wait 1", "click Canvas/RateGameMsg/CloseBtn");
+        Assert.False(Find("Canvas/RateGameMsg").activeSelf);
+        Assert.DoesNotContain("Carrom3DFree", Output);
+        Do("switchScreen EnterName", "wait 1");
+        Play("startNewGame");
         Do("askQuitGame", "wait 1", "messageBoxOnYes", "wait 1");
         Assert.True(Find("Canvas/RateGameMsg").activeSelf);
         Do("click Canvas/RateGameMsg/RateBtn");
         Assert.EndsWith("url: market://details?id=com.example.Carrom3DFree\n", Output.Replace("\r", ""));
         Assert.False(Find("Canvas/RateGameMsg").activeSelf);
 
-        Find("Canvas/MoreGames").SetActive(true);
+        Do("click Canvas/MainMenu/MoreGamesBtn");
+        Assert.True(Find("Canvas/MoreGames").activeSelf);
         Do("key Escape", "wait 1");
         Assert.False(Find("Canvas/MoreGames").activeSelf);
         Assert.Equal("MainMenu", Screen);

@@ -231,6 +231,18 @@ public class SetUpRuleTests : GameTest
     }
 
     [Fact]
+    public void HitWithCueFiresOnTheWayBackNotWhenReleasedAtItsPeak()
+    {
+        Start("setGameMode 0", "setModeType 1", "switchScreen EnterName", "wait 1", "startNewGame", "wait 1",
+            "onClickSelControlBtns 2", "onClickSelControlContinue", "wait 1", "tap", "wait 6");
+        Do("press cueParent/cueObj", "move 0 -60", "release");
+        Assert.Equal(0f, StrikerVelocity.magnitude);
+        Do("press cueParent/cueObj", "move 0 -60", "move 0 60");
+        Assert.True(StrikerVelocity.magnitude > 0f);
+        Assert.True(Vector3.Angle(Find("cueParent").transform.forward, StrikerVelocity) < 0.1f);
+    }
+
+    [Fact]
     public void LeftHandedPlayerGetsTheMetersOnTheLeft()
     {
         Start("goToSettings", "wait 1", "onClickHandModeSelect 0", "key Escape", "wait 1", "setGameMode 0", "setModeType 1", "switchScreen EnterName", "wait 1");

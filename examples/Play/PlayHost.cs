@@ -14,6 +14,7 @@ public class PlayHost
     string shownScreen;
     string shownNotification = string.Empty;
     int shownUrls;
+    Vector2 finger;
 
     public PlayHost(TextWriter output)
     {
@@ -52,6 +53,7 @@ public class PlayHost
         GameObject moreGames = GameObject.Find("Canvas/MoreGames");
         moreGames.AddComponent<newGamePromo>();
         moreGames.SetActive(false);
+        GameObject.Find("Canvas/MainMenu/MoreGamesBtn").AddComponent<Button>().onClick.AddListener(() => moreGames.SetActive(true));
         return game;
     }
 
@@ -75,6 +77,9 @@ public class PlayHost
             "key" => Enum.TryParse(argument, out KeyCode key) && Key(key),
             "tap" => Tap(),
             "swipe" => TryFloats(argument, 2, out float[] swipe) && Swipe(swipe[0], swipe[1]),
+            "press" => argument.Length > 0 && FingerDown(argument),
+            "move" => TryFloats(argument, 2, out float[] move) && FingerMove(move[0], move[1]),
+            "release" => FingerUp(),
             "pinch" => TryFloat(argument, out float spread) && Pinch(spread),
             "type" => Type(argument),
             "level" => int.TryParse(argument, out int level) && Level(level),
@@ -128,20 +133,48 @@ public class PlayHost
     // One finger: down, eight moves of an eighth of the drag each, up.
     bool Swipe(float dx, float dy)
     {
-        Vector2 position = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        finger = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Finger(TouchPhase.Began, Vector2.zero);
+        FingerMove(dx, dy);
+        Finger(TouchPhase.Ended, Vector2.zero);
+        return true;
+    }
+
+    // One finger as a touch screen reports it: a touch, and the same press, position and release
+    // to the mouse calls. It comes down on the object at the path, whose collider the pointer's ray
+    // hits in that frame.
+    bool FingerDown(string path)
+    {
+        finger = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        Physics.SetUnderPointer(GameObject.Find(path).GetComponent<Collider>());
+        Input.SetMouseButton(true, false);
+        Finger(TouchPhase.Began, Vector2.zero);
+        return true;
+    }
+
+    bool FingerMove(float dx, float dy)
+    {
         Vector2 step = new Vector2(dx / 8f, dy / 8f);
-        for (int frame = 0; frame < 10 && !Closed; frame++)
+        for (int frame = 0; frame < 8; frame++)
         {
-            bool moving = frame > 0 && frame < 9;
-            if (moving)
-            {
-                position = position + step;
-            }
-            TouchPhase phase = frame == 0 ? TouchPhase.Began : moving ? TouchPhase.Moved : TouchPhase.Ended;
-            Input.SetTouches(new Touch { position = position, deltaPosition = moving ? step : Vector2.zero, deltaTime = Engine.FrameTime, phase = phase });
-            RunFrames(1);
+            finger = finger + step;
+            Finger(TouchPhase.Moved, step);
         }
         return true;
+    }
+
+    bool FingerUp()
+    {
+        Input.SetMouseButton(false, true);
+        Finger(TouchPhase.Ended, Vector2.zero);
+        return true;
+    }
+
+    void Finger(TouchPhase phase, Vector2 delta)
+    {
+        Input.SetTouches(new Touch { position = finger, deltaPosition = delta, deltaTime = Engine.FrameTime, phase = phase });
+        Input.mousePosition = new Vector3(finger.x, finger.y, 0f);
+        RunFrames(1);
     }
 
     // Two fingers on a horizontal line, moving apart by spread pixels (together when negative).
@@ -257,7 +290,8 @@ public class PlayHost
     bool Show(string path)
     {
         GameObject target = GameObject.Find(path);
-        string line = path + ": " + (target.activeInHierarchy ? "shown" : "hidden");
+        bool seen = target.activeInHierarchy && (!target.TryGetComponent(out Renderer renderer) || renderer.enabled);
+        string line = path + ": " + (seen ? "shown" : "hidden");
         if (target.TryGetComponent(out Text text))
         {
             line += " text \"" + Escape(text.text) + "\"";
@@ -266,10 +300,22 @@ public class PlayHost
         {
             line += " text \"" + Escape(input.text) + "\"";
         }
-        line += " position " + target.transform.position;
+        if (target.TryGetComponent(out Slider slider))
+        {
+            line += " value " + slider.value.ToString(CultureInfo.InvariantCulture);
+        }
+        line += " position " + target.transform.position + " rotation " + target.transform.eulerAngles;
         if (target.TryGetComponent(out Rigidbody body))
         {
             line += " velocity " + body.velocity;
+        }
+        if (target.TryGetComponent(out AudioSource audio))
+        {
+            line += " volume " + audio.volume.ToString("0.00", CultureInfo.InvariantCulture);
+            if (audio.lastPlayedClip != null)
+            {
+                line += " clip " + audio.lastPlayedClip.name;
+            }
         }
         output.WriteLine(line);
         return true;

@@ -39,6 +39,7 @@ namespace UnityEngine
             coroutines.Clear();
             Time.Restart();
             Input.EndFrame();
+            Physics.EndFrame();
             EventSystem.current = new EventSystem();
             Application.Restart();
             PlayerPrefs.Reload();
@@ -76,6 +77,7 @@ namespace UnityEngine
                 }
             }
             Input.EndFrame();
+            Physics.EndFrame();
         }
 
         // Active, enabled behaviours, each started before its first update.

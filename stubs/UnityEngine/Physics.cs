@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: bodies and colliders keep their values, but there is no scene
-// geometry and no simulation. Nothing is hit by a ray or sphere cast, no body is moved.
+// geometry and no simulation. No body is moved, and a cast hits nothing, except that a ray from the
+// camera through the pointer hits the collider a host has put under it.
 namespace UnityEngine
 {
     [System.Flags]
@@ -63,10 +64,24 @@ namespace UnityEngine
 
     public static class Physics
     {
+        static Collider underPointer;
+
+        // The stand-in's own: the collider under the pointer in the coming frame, cleared when the
+        // frame ends.
+        public static void SetUnderPointer(Collider collider) => underPointer = collider;
+
+        internal static void EndFrame() => underPointer = null;
+
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
-            return false;
+            if (underPointer == null || !underPointer.gameObject.activeInHierarchy)
+            {
+                return false;
+            }
+            Vector3 point = underPointer.transform.position;
+            hitInfo = new RaycastHit { collider = underPointer, point = point, distance = Vector3.Distance(ray.origin, point) };
+            return true;
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
