@@ -45,6 +45,16 @@ public class ClassicRuleTests : GameTest
         Assert.Equal("GameOver", Screen);
         Assert.Equal("1", FindUnder("Canvas/GameOver", "WinnerParent").parent.name);
     }
+
+    [Fact]
+    public void SecondPlayerSlidesTheStrikerAlongTheFarBaseline()
+    {
+        StartClassic();
+        Shoot();
+        Do("press golaTouchTrigger", "move 3000 -40", "release");
+        Assert.Equal(9.5f, Find("striker").transform.position.z);
+        Assert.Equal(8.4f, Mathf.Abs(Find("striker").transform.position.x));
+    }
 }
 
 public class TimeTrialRuleTests : GameTest
@@ -157,6 +167,14 @@ public class ChallengeRuleTests : GameTest
         Do("setPowerOnStrikeBtn", "foul", "wait 4");
         Assert.Equal("GameOverSolo", Screen);
         Assert.Equal("LEVEL FAILED", TextOf("Canvas/GameOverSolo/Bg/Group/ScoreText"));
+    }
+
+    [Fact]
+    public void RackDoesNotTurnInAChallenge()
+    {
+        StartLevel(0, 1);
+        Do("press rackRotateTouchTrigger", "move 150 0", "release");
+        Assert.Equal(0f, Find("ballsParent").transform.eulerAngles.y);
     }
 
     [Fact]
