@@ -191,6 +191,13 @@ public class ChallengeRuleTests : GameTest
 
 public class SetUpRuleTests : GameTest
 {
+    // A first match between two players, with the control chosen before it.
+    void StartFirstMatchWithControl(int control)
+    {
+        Start("setGameMode 0", "setModeType 1", "switchScreen EnterName", "wait 1", "startNewGame", "wait 1",
+            "onClickSelControlBtns " + control, "onClickSelControlContinue", "wait 1", "tap", "wait 6");
+    }
+
     [Fact]
     public void EmptyNameBlocksASoloStart()
     {
@@ -238,8 +245,7 @@ public class SetUpRuleTests : GameTest
     [Fact]
     public void PowerFlickFiresOnTheWayBackNotWhenReleasedAtItsPeak()
     {
-        Start("setGameMode 0", "setModeType 1", "switchScreen EnterName", "wait 1", "startNewGame", "wait 1",
-            "onClickSelControlBtns 1", "onClickSelControlContinue", "wait 1", "tap", "wait 6");
+        StartFirstMatchWithControl(1);
         Assert.True(Find("Canvas/InGame/PowerMeters/Parent/PowerFlick").activeSelf);
         Assert.False(Find("Canvas/InGame/PowerMeters/Parent/SetPower").activeSelf);
         Do("powerFlickOnPointerDown", "setStrikePowerVal_PowerFlick 0.8", "powerFlickOnPointerUp");
@@ -251,8 +257,7 @@ public class SetUpRuleTests : GameTest
     [Fact]
     public void HitWithCueFiresOnTheWayBackNotWhenReleasedAtItsPeak()
     {
-        Start("setGameMode 0", "setModeType 1", "switchScreen EnterName", "wait 1", "startNewGame", "wait 1",
-            "onClickSelControlBtns 2", "onClickSelControlContinue", "wait 1", "tap", "wait 6");
+        StartFirstMatchWithControl(2);
         Do("press cueParent/cueObj", "move 0 -60", "release");
         Assert.Equal(0f, StrikerVelocity.magnitude);
         Do("press cueParent/cueObj", "move 0 -60", "move 0 60");

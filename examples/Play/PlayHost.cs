@@ -120,9 +120,11 @@ public class PlayHost
         return true;
     }
 
+    static Vector2 Centre => new Vector2(Screen.width / 2f, Screen.height / 2f);
+
     bool Tap()
     {
-        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+        Input.mousePosition = Centre;
         Input.SetMouseButton(true, false);
         RunFrames(1);
         Input.SetMouseButton(false, true);
@@ -133,7 +135,7 @@ public class PlayHost
     // One finger: down, eight moves of an eighth of the drag each, up.
     bool Swipe(float dx, float dy)
     {
-        finger = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        finger = Centre;
         Finger(TouchPhase.Began, Vector2.zero);
         FingerMove(dx, dy);
         Finger(TouchPhase.Ended, Vector2.zero);
@@ -145,7 +147,7 @@ public class PlayHost
     // hits in that frame.
     bool FingerDown(string path)
     {
-        finger = new Vector2(Screen.width / 2f, Screen.height / 2f);
+        finger = Centre;
         Physics.SetUnderPointer(GameObject.Find(path).GetComponent<Collider>());
         Input.SetMouseButton(true, false);
         Finger(TouchPhase.Began, Vector2.zero);
@@ -173,7 +175,7 @@ public class PlayHost
     void Finger(TouchPhase phase, Vector2 delta)
     {
         Input.SetTouches(new Touch { position = finger, deltaPosition = delta, deltaTime = Engine.FrameTime, phase = phase });
-        Input.mousePosition = new Vector3(finger.x, finger.y, 0f);
+        Input.mousePosition = finger;
         RunFrames(1);
     }
 
@@ -182,11 +184,10 @@ public class PlayHost
     {
         float before = 300f + Math.Abs(spread);
         float after = before + spread;
-        Vector2 centre = new Vector2(Screen.width / 2f, Screen.height / 2f);
         Vector2 move = new Vector2(spread / 2f, 0f);
         Input.SetTouches(
-            new Touch { fingerId = 0, position = centre - new Vector2(after / 2f, 0f), deltaPosition = Vector2.zero - move, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved },
-            new Touch { fingerId = 1, position = centre + new Vector2(after / 2f, 0f), deltaPosition = move, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved });
+            new Touch { fingerId = 0, position = Centre - new Vector2(after / 2f, 0f), deltaPosition = Vector2.zero - move, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved },
+            new Touch { fingerId = 1, position = Centre + new Vector2(after / 2f, 0f), deltaPosition = move, deltaTime = Engine.FrameTime, phase = TouchPhase.Moved });
         RunFrames(1);
         return true;
     }
