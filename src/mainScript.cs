@@ -2987,6 +2987,7 @@ public class mainScript : MonoBehaviour
             if (int.Parse(lineHit.collider.name) < 10) // an opponent coin is in the way, just hit the target
             {
                 aiJustHitTargetBall();
+                return;
             }
             // Aim is accepted when the contact normal is within 2° of the coin-to-pocket line.
             // Above difficulty 0, a shot whose rebound runs into a pocket within 9 becomes a plain
@@ -2996,6 +2997,7 @@ public class mainScript : MonoBehaviour
                 if (aiDifficulty != 0 && Physics.Raycast(guideColRingPosVec, guideDirStrikerTrans.forward, out lineHit, 100, tableSideLayerMask) && lineHit.collider.tag == "colHoleTag" && lineHit.distance < 9f)
                 {
                     aiJustHitTargetBall();
+                    return;
                 }
                 CancelInvoke("aiSetAngle");
                 // Power = (striker-to-coin + coin-to-pocket distance) / 50.
@@ -4497,10 +4499,8 @@ public class mainScript : MonoBehaviour
             {
                 if (i == selectedCue[(int)currentTurn])
                 {
-                    // The selected cue mesh is hidden here and shown later, presumably by other
-                    // code once the cue returns.
-                    cuesObjArray[i].SetActive(false);
-                    cueShadowMesh.SetActive(false);
+                    cuesObjArray[i].SetActive(true);
+                    cueShadowMesh.SetActive(true);
                 }
                 else
                 {

@@ -163,6 +163,8 @@ public class JobTests : GameTest
     public void AimAndShoot()
     {
         StartClassic();
+        Assert.Single(Enumerable.Range(0, 6), i => Find("cueParent/cueObj/group/setPos/stick" + i).activeSelf);
+        Assert.True(Find("cueParent/cueShadow/mesh").activeSelf);
         Transform aim = Find("cueParent").transform;
         float before = aim.eulerAngles.y;
         Do("swipe 200 0", "wait 1");
