@@ -405,7 +405,7 @@ public class mainScript : MonoBehaviour
     int aiBallNum;
     Vector3 aisaTargetToHoleDir;
     int aisaTargetHole;
-    float[] aiAllPossibleHoleAngles = new float[4];
+    float[] aiAllPossibleHoleAngles = new float[TOTAL_HOLES_COUNT];
     int[] aiBestPossibleHoleNumPerBall = new int[TOTAL_BALLS_COUNT];
     float[] aiBestPossibleHoleAnglePerBall = new float[TOTAL_BALLS_COUNT];
     float aiReboundTurningStartCueX;
@@ -2716,9 +2716,9 @@ public class mainScript : MonoBehaviour
                 // coin-to-striker and coin-to-pocket lines, and 180° means dead straight.
                 if (!Physics.SphereCast(thisTransform.position, sCastRadiusSm, ballsArray[i].transform.position - thisTransform.position, out lineHit, Vector3.Distance(thisTransform.position, ballsArray[i].transform.position) - 1f, ballLineLayerMask))
                 {
-                    aiAllPossibleHoleAngles = new float[4];
+                    aiAllPossibleHoleAngles = new float[TOTAL_HOLES_COUNT];
                     Vector3 vecToCueBall = cueParentObjTransform.position - ballsArray[i].transform.position;
-                    for (j = 0; j < 4; j++)
+                    for (j = 0; j < TOTAL_HOLES_COUNT; j++)
                     {
                         if (!Physics.SphereCast(ballsArray[i].transform.position + (holesTriggerPos[j] - ballsArray[i].transform.position).normalized, sCastRadiusSm, holesTriggerPos[j] - ballsArray[i].transform.position, out lineHit, Vector3.Distance(ballsArray[i].transform.position, holesTriggerPos[j]), ballsLayerMask))
                         {
@@ -2729,7 +2729,7 @@ public class mainScript : MonoBehaviour
 
                     float aiBestPossibleHoleAngle = Mathf.Max(aiAllPossibleHoleAngles);
 
-                    for (j = 0; j < 4; j++)
+                    for (j = 0; j < TOTAL_HOLES_COUNT; j++)
                     {
                         if (aiAllPossibleHoleAngles[j] == aiBestPossibleHoleAngle)
                         {
@@ -2781,16 +2781,16 @@ public class mainScript : MonoBehaviour
             {
                 if (aiBestPossibleHoleAnglePerBall[i] == aiBestAngleFromAllBalls)
                 {
-                    aiAllPossibleHoleAngles = new float[4];
+                    aiAllPossibleHoleAngles = new float[TOTAL_HOLES_COUNT];
                     Vector3 vecToCueBall = cueParentObjTransform.position - ballsArray[i].transform.position;
-                    for (j = 0; j < 4; j++)
+                    for (j = 0; j < TOTAL_HOLES_COUNT; j++)
                     {
                         Vector3 vecToHole = holesTriggerPos[j] - ballsArray[i].transform.position;
                         aiAllPossibleHoleAngles[j] = Vector3.Angle(vecToCueBall, vecToHole);
                     }
                     float aiBestPossibleHoleAngle = Mathf.Max(aiAllPossibleHoleAngles);
 
-                    for (j = 0; j < 4; j++)
+                    for (j = 0; j < TOTAL_HOLES_COUNT; j++)
                     {
                         if (aiAllPossibleHoleAngles[j] == aiBestPossibleHoleAngle)
                         {
@@ -2819,7 +2819,7 @@ public class mainScript : MonoBehaviour
             // hit a random angle that will surely hit and go to hole
             if (aiBestPossibleHoleAngle > 130f)
             {
-                for (i = 0; i < 4; i++)
+                for (i = 0; i < TOTAL_HOLES_COUNT; i++)
                 {
                     if (aiAllPossibleHoleAngles[i] == aiBestPossibleHoleAngle)
                     {
@@ -2831,22 +2831,22 @@ public class mainScript : MonoBehaviour
             // a possible hole was found with the angle criteria
             else if (aiBestPossibleHoleAngle > 0f)
             {
-                for (i = 0; i < 4; i++)
+                for (i = 0; i < TOTAL_HOLES_COUNT; i++)
                 {
                     if (aiAllPossibleHoleAngles[i] == aiBestPossibleHoleAngle)
                     {
-                        aiAllPossibleHoleAngles = new float[4];
+                        aiAllPossibleHoleAngles = new float[TOTAL_HOLES_COUNT];
                         Vector3 vecToStriker = cueParentObjTransform.position - ballsArray[aiBallNum].transform.position;
                         // This inner loop reuses the field i, so the outer loop cannot resume. The
                         // break that follows ends it either way.
-                        for (i = 0; i < 4; i++)
+                        for (i = 0; i < TOTAL_HOLES_COUNT; i++)
                         {
                             Vector3 vecToHole = holesTriggerPos[i] - ballsArray[aiBallNum].transform.position;
                             aiAllPossibleHoleAngles[i] = Vector3.Angle(vecToStriker, vecToHole);
                         }
                         float aiBestPossibleHoleAngle2 = Mathf.Max(aiAllPossibleHoleAngles);
 
-                        for (i = 0; i < 4; i++)
+                        for (i = 0; i < TOTAL_HOLES_COUNT; i++)
                         {
                             if (aiAllPossibleHoleAngles[i] == aiBestPossibleHoleAngle2)
                             {
@@ -2932,9 +2932,9 @@ public class mainScript : MonoBehaviour
 
     void aiGetAllPossibleHoleAngles()
     {
-        aiAllPossibleHoleAngles = new float[4];
+        aiAllPossibleHoleAngles = new float[TOTAL_HOLES_COUNT];
         Vector3 vecToCueBall = cueParentObjTransform.position - ballsArray[aiBallNum].transform.position;
-        for (i = 0; i < 4; i++)
+        for (i = 0; i < TOTAL_HOLES_COUNT; i++)
         {
             if (!Physics.SphereCast(ballsArray[aiBallNum].transform.position + (holesTriggerPos[i] - ballsArray[aiBallNum].transform.position).normalized, sCastRadiusSm, holesTriggerPos[i] - ballsArray[aiBallNum].transform.position, out lineHit, Vector3.Distance(ballsArray[aiBallNum].transform.position, holesTriggerPos[i]), ballsLayerMask))
             {
