@@ -353,7 +353,7 @@ public class mainScript : MonoBehaviour
     int cuePlayerToChoose;
     int[] selectedCue = new int[] { 5, 4 };
     Text selectCueTitleText;
-    Transform[] selectCueBtnObjsTrans = new Transform[6];
+    Transform[] selectCueBtnObjsTrans = new Transform[totalCueCount];
     Transform selectCueSelectedObjTrans;
     // Select Cue Screen STUFF END
 
@@ -639,8 +639,8 @@ public class mainScript : MonoBehaviour
             // when returning a coin.
             ballPositions[i] = ballsArray[i].transform.position;
         }
-        cuesObjArray = new GameObject[6];
-        for (i = 0; i < 6; i++)
+        cuesObjArray = new GameObject[totalCueCount];
+        for (i = 0; i < totalCueCount; i++)
         {
             cuesObjArray[i] = GameObject.Find("cueParent/cueObj/group/setPos/stick" + i);
             cuesObjArray[i].SetActive(false);
@@ -772,7 +772,7 @@ public class mainScript : MonoBehaviour
 
         selectCueTitleText = GameObject.Find("Canvas/SelectCue/Title").GetComponent<Text>();
         selectCueSelectedObjTrans = GameObject.Find("Canvas/SelectCue/Bg/Group/Selected").transform;
-        for (i = 0; i < 6; i++)
+        for (i = 0; i < totalCueCount; i++)
         {
             selectCueBtnObjsTrans[i] = GameObject.Find("Canvas/SelectCue/Bg/Group/" + i).transform;
         }
