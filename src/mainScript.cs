@@ -4037,20 +4037,18 @@ public class mainScript : MonoBehaviour
         // Zero and negative times show as "- -". Zero units are dropped: 3605 gives "1h 5s".
         if (curTime > 0)
         {
-            int TempH = (int)((int)curTime / 3600);
-            int tempM = (int)(((int)curTime % 3600) / 60);
-            int tempS = (int)((int)curTime % 60);
+            int TempH = curTime / 3600;
+            int tempM = (curTime % 3600) / 60;
+            int tempS = curTime % 60;
             return ((TempH > 0 ? TempH + "h " : string.Empty) + (tempM > 0 ? tempM + "m " : string.Empty) + (tempS > 0 ? tempS + "s" : string.Empty));
         }
         return "- -";
     }
     string formatInGameTime(int curTime)
     {
-        int sec_num = (int)curTime;
-        int minutes = (int)sec_num / 60;
-        int seconds = sec_num % 60;
-        string formattedTime = minutes + ":" + ((seconds < 10) ? "0" + seconds : seconds.ToString());
-        return formattedTime;
+        int minutes = curTime / 60;
+        int seconds = curTime % 60;
+        return minutes + ":" + ((seconds < 10) ? "0" + seconds : seconds.ToString());
     }
 
     int getRandomOneOrMinusOne()
